@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Adds nothing to CGameScreen.
+/// </summary>
+public class CLoadingScreen : CGameScreen
+{	
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// Overlay that shows general, modifier and round text, and pulses the inner glow each time.
+/// </summary>
+public class CMessageBoxOverlay : CGameScreen
+{
+    private UILabel mpGeneral;
+    private UILabel mpModifier;
+    private UILabel mpRound;
+
+    private GameObject mpInnerGlow;
+
+    public override void Initialise()
+    {
+        Transform mpContainer = transform.FindChild("GUILayer").FindChild("Anchor - Center");
+        mpGeneral = mpContainer.FindChild("Text_General").GetComponent<UILabel>();
+        mpModifier = mpContainer.FindChild("Text_Modifier").GetComponent<UILabel>();
+        mpRound = mpContainer.FindChild("Text_Round").GetComponent<UILabel>();
+
+        mpInnerGlow = mpContainer.FindChild("Inner_Glow").gameObject;
+    }
+
+    /// <summary>
+    /// The modifier and round text default to empty, so a single argument clears both.
+    /// </summary>
+    public void SetText(string generalText, string modText = "", string roundText = "")
+    {
+        mpModifier.text = generalText;
+        mpGeneral.text = modText;
+        mpRound.text = roundText;
+
+        // Replays the glow animation on every update so the new text is noticed.
+        mpInnerGlow.animation.Play();
+    }
+
+    public void SetHighlightState(bool isActive)
+    {
+        mpInnerGlow.animation.Play();
+    }
+}
