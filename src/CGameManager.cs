@@ -560,7 +560,7 @@ public static class CGameManager
         switch (mpGame.mpPlayer.meDifficulty)
         {
             case (EGameDifficulty.GD_Easy):
-                if (mExitType == EEndGameType.ET_Successful)
+                if (mExitType == EEndGameType.win)
                 {
                     CAchievementManager.AchievementCallback("ACHIEVEMENT_WIN_EASY", 1);
                 }
@@ -570,7 +570,7 @@ public static class CGameManager
                 }
                 break;
             case (EGameDifficulty.GD_Medium):
-                if (mExitType == EEndGameType.ET_Successful)
+                if (mExitType == EEndGameType.win)
                 {
                     CAchievementManager.AchievementCallback("ACHIEVEMENT_WIN_MEDIUM", 1);
                 }
@@ -580,7 +580,7 @@ public static class CGameManager
                 }
                 break;
             case (EGameDifficulty.GD_Classic):
-                if (mExitType == EEndGameType.ET_Successful)
+                if (mExitType == EEndGameType.win)
                 {
                     CAchievementManager.AchievementCallback("ACHIEVEMENT_WIN_HARD", 1);
                 }
@@ -1763,7 +1763,7 @@ public static class CGameManager
             if (housNo >= 0)
             {
                 mpSaveStats.mpDestroyedEquipment.Add(cardName);
-                runHouseCards.RemoveAt(housNo);
+                runEquipment.RemoveAt(housNo);
             }
         }
 
@@ -1873,8 +1873,7 @@ public static class CGameManager
     }
 
     /// <summary>
-    /// Sums the store counts across every ending type; each ending type is read as one stat, and a
-    /// missing stat counts as whatever SteamStatsGet returns.
+    /// Counts the ending types seen at least once; each ending type is read as one stat.
     /// </summary>
     public static int GetCompletedEndings()
     {
@@ -1882,7 +1881,7 @@ public static class CGameManager
         EEndGameType[] values = Enum.GetValues(typeof(EEndGameType)) as EEndGameType[];
         for (int i = 0; i < values.Length; i++)
         {
-            total += CWStats.instance.SteamStatsGet("stat_ending_" + values[i]);
+            total += (CWStats.instance.SteamStatsGet("stat_ending_" + values[i]) > 0) ? 1 : 0;
         }
         return (int)total;
     }

@@ -17,7 +17,7 @@ public static class CLeaderManager {
 			case "GD_Medium":
 				sScoreLabel = "Chainsaw Warrior Score - Medium";
 				break;
-			case "GD_Hard": 
+			case "GD_Classic": 
 				sScoreLabel = "Chainsaw Warrior Score - Hard";
 				break;
 			default: return;

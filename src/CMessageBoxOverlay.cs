@@ -26,8 +26,8 @@ public class CMessageBoxOverlay : CGameScreen
     /// </summary>
     public void SetText(string generalText, string modText = "", string roundText = "")
     {
-        mpModifier.text = generalText;
-        mpGeneral.text = modText;
+        mpGeneral.text = generalText;
+        mpModifier.text = modText;
         mpRound.text = roundText;
 
         // Replays the glow animation on every update so the new text is noticed.

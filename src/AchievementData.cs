@@ -1,0 +1,8 @@
+using System.Xml.Serialization;
+
+[XmlRoot("Achievements")]
+public class AchievementData
+{
+	[XmlElement("Achievement")]
+	public Achievement[] Achievements;
+}

@@ -1,0 +1,5 @@
+public enum EDataState
+{
+	DS_Load,
+	DS_Save,
+}

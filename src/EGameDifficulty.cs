@@ -1,0 +1,6 @@
+public enum EGameDifficulty
+{
+	GD_Easy,
+	GD_Medium,
+	GD_Classic,
+}

@@ -1,0 +1,6 @@
+public enum EScene
+{
+	S_Menu,
+	S_MotionGraphic,
+	S_Game,
+}

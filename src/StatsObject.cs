@@ -1,0 +1,6 @@
+/// <summary>
+/// An equipment card that is not a weapon.
+/// </summary>
+public class StatsObject : StatsEquipmentBase
+{
+}
