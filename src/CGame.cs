@@ -416,11 +416,15 @@ public class CGame
 				GameState = EGameState.GS_EndCard;
 				break;
 			case EGameState.GS_AttachCATS:
-				mpCurrentItem.mbCats = true;
-				WeaponInfo pCats = Equipment.Find(e => e.mpEquipment.Name == "Item_CATS_Name");
-				Equipment.Remove(pCats);
-				mpPlayer.mpDestroyedEquipment.Add(pCats.mpEquipment.Name);
-				Message("Announcement_CATSAttached");
+				// nothing chosen when the selection was cancelled
+				if (mpCurrentItem != null)
+				{
+					mpCurrentItem.mbCats = true;
+					WeaponInfo pCats = Equipment.Find(e => e.mpEquipment.Name == "Item_CATS_Name");
+					Equipment.Remove(pCats);
+					mpPlayer.mpDestroyedEquipment.Add(pCats.mpEquipment.Name);
+					Message("Announcement_CATSAttached");
+				}
 				GameState = meTargetState;
 				break;
 			case EGameState.GS_ExitBuilding:
@@ -630,6 +634,7 @@ public class CGame
 	void EndCard()
 	{
 		mbSaveEnabled = false;
+		mpCurrentItem = null;
 		List<EActionType> lActions = new List<EActionType>();
 		lActions.Add(EActionType.AT_EndTurn);
 		lActions.Add(EActionType.AT_Wait);

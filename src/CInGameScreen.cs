@@ -26,6 +26,8 @@ public class CInGameScreen : CGameScreen
 			mpActionButtons[eAction] = pButton;
 		}
 		mpStats = transform.FindChild("GUILayer/Anchor - Top");
+		transform.FindChild("GUILayer/Anchor - TopLeft/Button_Pause");
+		transform.FindChild("GUILayer/Anchor - TopRight/Button_Equipment");
 	}
 
 	/// <summary>
@@ -46,6 +48,12 @@ public class CInGameScreen : CGameScreen
 	#endregion
 
 	#region Unity Methods
+	// the message box shows over the board
+	public override void OnEntry()
+	{
+		CUIManager.ShowOverlay("MessageBox");
+	}
+
 	void OnEnable()
 	{
 		CSoundManager.SetButtonSFXAll(CSoundManager.SFXVolume);

@@ -68,13 +68,12 @@ public static class CUIManager
 				break;
 			case EScene.S_Game:
 				SetActiveScreen("Game");
-				ShowOverlay("MessageBox");
 				break;
 		}
 	}
 
 	/// <summary>
-	/// Hides the active screen and any overlay, then shows the named one. The fade times and flags
+	/// Hides the active screen and its overlays, then shows the named one. The fade times and flags
 	/// are for the screen transitions, which the screens switch without.
 	/// </summary>
 	public static void SetActiveScreen(string screenName, float fadeOut = 0.0f, float fadeIn = 0.0f, bool bKeepOverlays = false, bool bInstant = false)
@@ -91,10 +90,10 @@ public static class CUIManager
 			mpActiveScreen.OnExit();
 			mpActiveScreen.gameObject.SetActive(false);
 		}
-		// the confirm box belongs to the screen that asked
-		if (mOverlays.ContainsKey("Confirm"))
+		// overlays belong to the screen that showed them
+		foreach (string overlayName in mOverlays.Keys)
 		{
-			HideOverlay("Confirm");
+			HideOverlay(overlayName);
 		}
 
 		mpActiveScreen = pScreen;

@@ -19,6 +19,14 @@ public static class GameRun
 	/// </summary>
 	public static string Play(bool owned, string[] commands, bool keepData = false, int seed = 1)
 	{
+		Start(owned, keepData, seed);
+		return Do(commands);
+	}
+
+	static StringWriter mOutput;
+
+	public static void Start(bool owned, bool keepData = false, int seed = 1)
+	{
 		if (!keepData || DataFolder == null)
 		{
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -32,7 +40,57 @@ public static class GameRun
 			Steamworks.SteamInterface.Apps.SetSubscribedForTest(true);
 		}
 		UnityEngine.Random.seed = seed;
-		return Player.Run(commands);
+		mOutput = new StringWriter();
+		Player.Start(mOutput);
+	}
+
+	/// <summary>
+	/// Runs more commands in the started game and gives back what they printed.
+	/// </summary>
+	public static string Do(params string[] commands)
+	{
+		int nFrom = mOutput.GetStringBuilder().Length;
+		foreach (string command in commands)
+		{
+			Player.Execute(command);
+		}
+		return mOutput.ToString().Substring(nFrom);
+	}
+
+	/// <summary>
+	/// The active object of that name.
+	/// </summary>
+	public static UnityEngine.GameObject Find(string name)
+	{
+		foreach (UnityEngine.GameObject go in UnityEngine.Engine.Objects)
+		{
+			if (go.name == name && go.activeInHierarchy)
+			{
+				return go;
+			}
+		}
+		return null;
+	}
+
+	public static string Label(string name)
+	{
+		return Find(name).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>
+	/// From the start to the first card of a new run on that difficulty: the owned game's splash
+	/// skipped, the character rolled, no equipment bought, tutorials off.
+	/// </summary>
+	public static string NewRun(string difficulty, int seed = 1)
+	{
+		Start(true, false, seed);
+		string output = Do("wait 1.5", "key", "click Button_NewGame", "click Button_" + difficulty, "wait 1", "click Button_SkipComic", "wait 1");
+		for (int i = 0; i < 7; i++)
+		{
+			output += Do("click AT_StatRoll", "wait 1.5", i < 6 ? "click AT_RollEnd" : "click AT_StatEquipment");
+		}
+		CGameManager.mbReplayTutorial = false;
+		return output + Do("click Button_Continue", "wait 1.5", "click AT_InitEnd", "wait 3");
 	}
 
 	/// <summary>

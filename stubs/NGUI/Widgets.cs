@@ -53,7 +53,6 @@ public class UISlider : MonoBehaviour
 
 public class UIButtonSound : MonoBehaviour
 {
-    public AudioClip audioClip;
     public float volume = 1f;
 }
 

@@ -153,7 +153,7 @@ public static class Player
         {
             if (!child.gameObject.activeSelf) continue;
             foreach (UILabel label in child.gameObject.GetComponents<UILabel>())
-                sOut.WriteLine("  " + child.name + ": " + (label.text ?? "").Replace("\r", "").Replace("\n", "\\n"));
+                sOut.WriteLine("  " + (child.name == "Label" ? t.name : child.name) + ": " + (label.text ?? "").Replace("\r", "").Replace("\n", "\\n"));
             ShowLabels(child);
         }
     }
@@ -178,19 +178,20 @@ public static class Player
 
     /// <summary>
     /// The active object of that name, preferring the one under the latest activated screen. A name no
-    /// object has is made under the top screen (when create); an inactive one can't be used.
+    /// object under the active screens has is made under the top screen (when create); an inactive one
+    /// there can't be used.
     /// </summary>
     static GameObject Target(string name, bool create)
     {
         var active = new List<GameObject>();
         bool any = false;
+        List<GameObject> screens = Screens();
         foreach (GameObject go in Engine.Objects)
         {
             if (go.name != name) continue;
-            any = true;
             if (go.activeInHierarchy) active.Add(go);
+            else if (screens.Exists(screen => go.transform.IsChildOf(screen.transform))) any = true;
         }
-        List<GameObject> screens = Screens();
         if (active.Count > 0)
         {
             for (int i = screens.Count - 1; i >= 0; i--)

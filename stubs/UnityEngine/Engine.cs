@@ -257,6 +257,7 @@ namespace UnityEngine
                 if (parent != null) parent.mChildren.Remove(go.transform);
                 MarkDestroyed(go);
                 sObjects.RemoveAll(g => g.mDestroyed);
+                sBehaviours.RemoveAll(b => b.mDestroyed);
             }
             else if (o is Transform t)
             {
@@ -290,7 +291,7 @@ namespace UnityEngine
             foreach (Component c in go.mComponents)
             {
                 c.mDestroyed = true;
-                if (c is MonoBehaviour mb) { sBehaviours.Remove(mb); StopCoroutines(mb); }
+                if (c is MonoBehaviour mb) StopCoroutines(mb);
             }
             foreach (Transform t in go.transform.mChildren) MarkDestroyed(t.mGameObject);
         }

@@ -84,17 +84,12 @@ namespace UnityEngine
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        /// <summary>An active object of that name (or "a/b" path) in the scene; a missing one is made at the root.</summary>
+        /// <summary>An active object of that name in the scene; when there is none, a new root object of that name.</summary>
         public static GameObject Find(string name)
         {
-            string first = name, rest = null;
-            int slash = name.IndexOf('/');
-            if (slash >= 0) { first = name.Substring(0, slash); rest = name.Substring(slash + 1); }
-            GameObject found = null;
             foreach (GameObject go in Engine.Objects)
-                if (go.name == first && go.activeInHierarchy) { found = go; break; }
-            if (found == null) found = new GameObject(first);
-            return rest == null ? found : found.transform.FindChild(rest).gameObject;
+                if (go.name == name && go.activeInHierarchy) return go;
+            return new GameObject(name);
         }
     }
 }

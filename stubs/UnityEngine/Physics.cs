@@ -11,9 +11,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -26,7 +23,6 @@ namespace UnityEngine
             GameObject over = Engine.MouseOver;
             if (over == null || !over.activeInHierarchy) return false;
             hit.collider = over.GetComponent<Collider>();
-            hit.point = over.transform.position;
             return true;
         }
     }
