@@ -391,8 +391,8 @@ public class CGame
 				GameState = EGameState.GS_EndCard;
 				break;
 			case EGameState.GS_DumpRefil:
-				// the refill fills the first held item with uses spent
-				WeaponInfo pSpent = Equipment.Find(e => e.mpEquipment.Uses > 0 && e.mnWeaponUses < e.mpEquipment.Uses);
+				// the refill fills the first held item with uses spent that takes no clips
+				WeaponInfo pSpent = Equipment.Find(e => e.mpEquipment.Uses > 0 && e.mnWeaponUses < e.mpEquipment.Uses && !(e.mpEquipment is StatsWeapon && ((StatsWeapon)e.mpEquipment).Clips > 0));
 				if (pSpent != null)
 				{
 					pSpent.mnWeaponUses = pSpent.mpEquipment.Uses;
@@ -514,12 +514,10 @@ public class CGame
 	/// </summary>
 	void DrawCard()
 	{
-		bool bSecondDeck = false;
 		if (mlCurrentDeck.Count == 0)
 		{
 			if (!mpPlayer.mbSecondDeck)
 			{
-				bSecondDeck = true;
 				mpPlayer.mbSecondDeck = true;
 				SetDecks();
 				Message("Announcement_SecondDeck");
@@ -544,18 +542,6 @@ public class CGame
 		mpPlayer.mCurrentCardID = mpHouseCard.mpStatsCard.Identifier;
 		mbFlipped = false;
 		SetCard();
-		// the move to the second deck keeps its message
-		if (!bSecondDeck)
-		{
-			if (mpPlayer.mbRevealed)
-			{
-				SetCardMessage();
-			}
-			else
-			{
-				Message("HouseCard_FaceDown", mpHouseCard.mpStatsCard.Back);
-			}
-		}
 
 		// the saved run starts again at this card, before its minute
 		CGameManager.SetSaveState(mpPlayer);
@@ -627,6 +613,8 @@ public class CGame
 		{
 			lActions.Add(EActionType.AT_SelectEnemy);
 		}
+		// waiting in a fight may bring a wandering zombie into it
+		lActions.Add(EActionType.AT_Wait);
 		mlActions = lActions;
 		SetActionButtons();
 	}

@@ -524,9 +524,9 @@ public static class CGameManager
         PlayerStats mPlayer = mpGame.mpPlayer;
         CEndScreen retScreen = CUIManager.GetScreen("EndGame").GetComponent<CEndScreen>();
         retScreen.SetCompetitionState(false);
+        CSoundManager.StopMusicAll();
         retScreen.SetEndText(exitType, mpGame.GameScore);
 
-        CSoundManager.StopMusicAll();
         CUIManager.SetActiveScreen("EndGame", 0.1f, 0.1f, false);
         int TimeBonus = 0;
         if (mPlayer.mbSecondDeck == true)

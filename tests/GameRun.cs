@@ -81,7 +81,7 @@ public static class GameRun
 	/// From the start to the first card of a new run on that difficulty: the owned game's splash
 	/// skipped, the character rolled, no equipment bought, tutorials off.
 	/// </summary>
-	public static string NewRun(string difficulty, int seed = 1)
+	public static string NewRun(string difficulty, int seed = 1, params string[] topCards)
 	{
 		Start(true, false, seed);
 		string output = Do("wait 1.5", "key", "click Button_NewGame", "click Button_" + difficulty, "wait 1", "click Button_SkipComic", "wait 1");
@@ -90,7 +90,46 @@ public static class GameRun
 			output += Do("click AT_StatRoll", "wait 1.5", i < 6 ? "click AT_RollEnd" : "click AT_StatEquipment");
 		}
 		CGameManager.mbReplayTutorial = false;
+		TopCards(topCards);
 		return output + Do("click Button_Continue", "wait 1.5", "click AT_InitEnd", "wait 3");
+	}
+
+	/// <summary>
+	/// Moves a copy of each named house card from the decks to the top of the deck in play, in
+	/// that order.
+	/// </summary>
+	public static void TopCards(params string[] identifiers)
+	{
+		CGame pGame = CGameManager.mpGame;
+		for (int i = identifiers.Length - 1; i >= 0; i--)
+		{
+			StatsCardBase pCard = CStatsManager.AllHouseCards.Find(c => c.Identifier == identifiers[i]);
+			int nIndex = pGame.mlCurrentDeck.LastIndexOf(pCard);
+			if (nIndex >= identifiers.Length)
+			{
+				pGame.mlCurrentDeck.RemoveAt(nIndex);
+			}
+			else
+			{
+				pGame.mlOtherDeck.Remove(pCard);
+			}
+			pGame.mlCurrentDeck.Insert(0, pCard);
+		}
+	}
+
+	/// <summary>
+	/// Gives the run a piece of equipment as the equipment screen does.
+	/// </summary>
+	public static WeaponInfo Give(string name)
+	{
+		StatsEquipmentBase pEquipment = CStatsManager.GetEquipmentByName(name);
+		WeaponInfo pInfo = new WeaponInfo(pEquipment);
+		if (pEquipment is StatsWeapon)
+		{
+			pInfo.mnClips = ((StatsWeapon)pEquipment).Clips;
+		}
+		CGameManager.AddEquipment(new System.Collections.Generic.List<WeaponInfo> { pInfo });
+		return pInfo;
 	}
 
 	/// <summary>
