@@ -48,6 +48,11 @@ public class CGame
 	public float mfTimerMax = 1.0f;
 	public bool mbAnimationEnded = true;
 
+	// the roll buttons offered when a selection comes back with a card, the auto one when there
+	// was only one to choose
+	EActionType[] mlSelectionActions;
+	bool mbSingleChoice;
+
 	// the character creation row being rolled
 	int mnStatRow;
 	List<EActionType> mlActions = new List<EActionType>();
@@ -893,7 +898,7 @@ public class CGame
 
 		if (nPlayer > nEnemy)
 		{
-			if (!CGameManager.mpGame.DeltDamage(nHit, pEnemy.Class, pEnemy.Type, string.Empty))
+			if (!DeltDamage(nHit, pEnemy.Class, pEnemy.Type, string.Empty))
 			{
 				NextRound("Announcement_MeleeWin", sRound);
 			}
@@ -1148,9 +1153,6 @@ public class CGame
 		pScreen.TextInfo = Text("EquipmentSelect_Choose");
 		CUIManager.SetActiveScreen("EquipmentSelection");
 	}
-
-	EActionType[] mlSelectionActions;
-	bool mbSingleChoice;
 
 	// the state before a choice: in a fight the fight, before the card is turned the card, else
 	// the end of the card

@@ -224,6 +224,48 @@ public class PlayTests
 		Assert.Equal(EGameState.GS_PreAction, Game.GameState);
 	}
 
+	[Fact]
+	public void TheRemoteCameraStealthSuitClimbingGearAndCATSDoWhatTheyName()
+	{
+		GameRun.NewRun("Medium", 10, "Zombie01", "Mutant01", "Slime01", "Empty01");
+		GameRun.Give("Item_RemoteCamera_Name");
+		GameRun.Give("Item_StealthSuit_Name");
+		WeaponInfo pPistol = GameRun.Give("Item_Pistol_Name");
+		GameRun.Give("Item_CATS_Name");
+		// the card's choices again, with these held
+		Game.GameState = EGameState.GS_PreAction;
+		GameRun.Do("wait 0.1");
+
+		// before the card is turned: the camera shows the next three cards
+		GameRun.Do("click AT_Item", "wait 0.5", "click Item_RemoteCamera_Name", "click Button_Continue", "wait 0.5");
+		Assert.NotNull(GameRun.Find("EquipmentSelection"));
+		GameRun.Do("click Button_Cancel", "wait 0.5");
+		Assert.Equal(CLocalisationManager.GetText("Card_Mutant_Name"), GameRun.Find("Card_1").transform.FindChild("Text_Name").GetComponent<UILabel>().text);
+		Assert.NotNull(GameRun.Find("Card_3"));
+		GameRun.Do("click Button_Cancel", "wait 1");
+		Assert.Equal(EGameState.GS_PreAction, Game.GameState);
+
+		// the stealth suit gives bypass rounds: the zombie is passed by
+		GameRun.Do("click AT_Item", "wait 0.5", "click Item_StealthSuit_Name", "click Button_Continue", "wait 2");
+		Assert.True(Game.BypassRounds > 0);
+		GameRun.Do("click AT_Bypass", "wait 1");
+		Assert.Null(Game.mpCurrentCombat);
+		Assert.NotNull(GameRun.Find("AT_EndTurn"));
+
+		// climbing gear climbs past the mutant
+		GameRun.Give("Item_ClimbingGear_Name");
+		GameRun.Do("click AT_EndTurn", "wait 2", "click AT_Climb", "wait 1");
+		Assert.Null(Game.mpCurrentCombat);
+		Assert.Equal(0, Game.BypassRounds);
+
+		// the CATS is attached to the pistol
+		GameRun.Do("click AT_ClearItem", "wait 0.5", "click Button_Continue", "wait 0.5", "click Button_Continue", "wait 1");
+		Assert.True(pPistol.mbCats);
+		Assert.Null(Game.Equipment.Find(e => e.mpEquipment.Name == "Item_CATS_Name"));
+		Assert.Contains("Item_CATS_Name", Game.mpPlayer.mpDestroyedEquipment);
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Theory]
 	[InlineData("win")]
 	[InlineData("draw")]
