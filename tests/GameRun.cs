@@ -29,6 +29,10 @@ public static class GameRun
 	{
 		if (!keepData || DataFolder == null)
 		{
+			if (DataFolder != null && Directory.Exists(DataFolder))
+			{
+				Directory.Delete(DataFolder, true);
+			}
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataFolder);
