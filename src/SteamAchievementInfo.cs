@@ -14,14 +14,8 @@ public class SteamAchievementInfo : AchievementInfo
 	//fills the achievement info with steam requirements with 0 progress
 	public override void Initialise(Achievement pAchi)
 	{
-		mpAchievement = pAchi;
-		mbCompleted = false;
-		mpRequirements = new List<RequirementInfo>();
-
-		foreach(Requirement req in mpAchievement.Requirements)
-		{
-			mpRequirements.Add(new SteamRequirementInfo(req, this));
-		}
+		base.Initialise(pAchi);
+		mpRequirements = mpRequirements.ConvertAll<RequirementInfo>(req => new SteamRequirementInfo(req.mpRequirement, this));
 	}
 
 	public override void CompleteAchievement()
