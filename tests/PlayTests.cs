@@ -338,6 +338,11 @@ public class PlayTests
 		Assert.Equal(CLocalisationManager.GetText(pEnd.GetEndText(eEnding)), GameRun.Label("mpGameOutcomeText"));
 		Assert.NotNull(pEnd.mpGameOutcomeSprite.mainTexture);
 		Assert.True(CSoundManager.IsMusicPlaying(ending == "win" || ending == "draw" ? "Music_Win" : "Music_Lose"));
+		// a new ending is counted as seen
+		GameRun.Do("wait 0.5");
+		int nSeen;
+		Steamworks.SteamInterface.Stats.GetStat("stat_endings_seen", out nSeen);
+		Assert.Equal(1, nSeen);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -348,6 +353,8 @@ public class PlayTests
 		GameRun.Give("Item_LaserLance_Name");
 		GameRun.Do("wait 1.5");
 		Steamworks.SteamInterface.Leaderboards.SetEntryForTest("Chainsaw Warrior Score - Easy", new ManagedSteam.SteamTypes.SteamID(7), 100000);
+		// this ending was seen in an earlier run
+		Steamworks.SteamInterface.Stats.SetStat("stat_ending_win", 1);
 		PlayerStats pPlayer = Game.mpPlayer;
 		pPlayer.mnPoison = 1;
 		pPlayer.mnWounds = pPlayer.mnWoundsMax - 2;
@@ -363,9 +370,10 @@ public class PlayTests
 		Assert.True(bAchieved);
 		int nStat;
 		Steamworks.SteamInterface.Stats.GetStat("stat_ending_win", out nStat);
-		Assert.Equal(1, nStat);
+		Assert.Equal(2, nStat);
+		// an ending seen before is not a new one
 		Steamworks.SteamInterface.Stats.GetStat("stat_endings_seen", out nStat);
-		Assert.Equal(1, nStat);
+		Assert.Equal(0, nStat);
 		Assert.Contains("2", GameRun.Label("mpPlayerScore"));
 		Assert.Contains(nExpected.ToString(), GameRun.Label("mpPlayerScore"));
 
