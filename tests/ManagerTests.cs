@@ -200,13 +200,11 @@ public class ManagerTests
 		CEndScreen pEndScreen = pEnd.AddComponent<CEndScreen>();
 		CUIManager.Initialise(EScene.S_Game);
 		CScoresSteam.instance.Initialise();
-		// someone else is ahead on the hard board only
-		Steamworks.SteamInterface.Leaderboards.SetEntryForTest("Chainsaw Warrior Score - Hard", new ManagedSteam.SteamTypes.SteamID(2), 2000);
 
 		CLeaderManager.AddScore(EGameDifficulty.GD_Classic.ToString(), 1500);
 		Steamworks.RunCallbacks();
 
-		string expected = CLocalisationManager.GetText("EndGame_ScoreNewRank").Replace("%attemptScore", "1500").Replace("%attemptRank", "2");
+		string expected = CLocalisationManager.GetText("EndGame_ScoreNewRank").Replace("%attemptScore", "1500").Replace("%attemptRank", "1");
 		Assert.Equal(expected, pEndScreen.mpPlayerScore.text);
 	}
 

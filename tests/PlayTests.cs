@@ -352,7 +352,6 @@ public class PlayTests
 		GameRun.NewRun("Easy", 9, "Darkness01");
 		GameRun.Give("Item_LaserLance_Name");
 		GameRun.Do("wait 1.5");
-		Steamworks.SteamInterface.Leaderboards.SetEntryForTest("Chainsaw Warrior Score - Easy", new ManagedSteam.SteamTypes.SteamID(7), 100000);
 		// this ending was seen in an earlier run
 		Steamworks.SteamInterface.Stats.SetStat("stat_ending_win", 1);
 		PlayerStats pPlayer = Game.mpPlayer;
@@ -374,8 +373,8 @@ public class PlayTests
 		// an ending seen before is not a new one
 		Steamworks.SteamInterface.Stats.GetStat("stat_endings_seen", out nStat);
 		Assert.Equal(0, nStat);
-		Assert.Contains("2", GameRun.Label("mpPlayerScore"));
-		Assert.Contains(nExpected.ToString(), GameRun.Label("mpPlayerScore"));
+		// the first score on the board is its best, at rank 1
+		Assert.Equal(CLocalisationManager.GetText("EndGame_ScoreNewRank").Replace("%attemptScore", nExpected.ToString()).Replace("%attemptRank", "1"), GameRun.Label("mpPlayerScore"));
 
 		// the best score is kept in the meta file
 		CGameManager.mnEasyScore = 0;

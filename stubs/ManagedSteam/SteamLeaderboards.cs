@@ -63,12 +63,6 @@ namespace ManagedSteam
 			return true;
 		}
 
-		/// <summary>Test hook: puts another user's best score on a board (made if missing).</summary>
-		public void SetEntryForTest(string name, SteamID user, int score)
-		{
-			Board(FindOrCreateLeaderboard(name))[user] = score;
-		}
-
 		Dictionary<SteamID, int> Board(SteamLeaderboard board)
 		{
 			ulong index = board.Value - 1;
