@@ -388,7 +388,7 @@ public class CGame
 				break;
 			case EGameState.GS_DumpSpare:
 				// the clip goes to the first held weapon that takes clips
-				WeaponInfo pGun = Equipment.Find(e => e.mpEquipment is StatsWeapon && ((StatsWeapon)e.mpEquipment).Clips > 0);
+				WeaponInfo pGun = Equipment.Find(e => TakesClips(e));
 				if (pGun != null)
 				{
 					pGun.mnClips++;
@@ -397,7 +397,7 @@ public class CGame
 				break;
 			case EGameState.GS_DumpRefil:
 				// the refill fills the first held item with uses spent that takes no clips
-				WeaponInfo pSpent = Equipment.Find(e => e.mpEquipment.Uses > 0 && e.mnWeaponUses < e.mpEquipment.Uses && !(e.mpEquipment is StatsWeapon && ((StatsWeapon)e.mpEquipment).Clips > 0));
+				WeaponInfo pSpent = Equipment.Find(e => e.mpEquipment.Uses > 0 && e.mnWeaponUses < e.mpEquipment.Uses && !TakesClips(e));
 				if (pSpent != null)
 				{
 					pSpent.mnWeaponUses = pSpent.mpEquipment.Uses;
@@ -1115,6 +1115,11 @@ public class CGame
 	bool HasClimbingGear()
 	{
 		return CGameManager.GetValidEffects(Equipment, string.Empty, string.Empty, "Climb", string.Empty).Count > 0;
+	}
+
+	bool TakesClips(WeaponInfo pItem)
+	{
+		return pItem.mpEquipment is StatsWeapon && ((StatsWeapon)pItem.mpEquipment).Clips > 0;
 	}
 
 	WeaponInfo Reloadable()
