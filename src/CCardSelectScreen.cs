@@ -110,6 +110,7 @@ public class CCardSelectScreen : CGameScreen
 		{
 			case "Button_Continue":
 				CGameManager.SetCurrentCombat(mpSelected.mpStatsCard);
+				CGameManager.mpGame.SetCardMessage();
 				CGameManager.SetGameState(CGameManager.mpGame.meTargetState);
 				CUIManager.SetActiveScreen("Game", 0.5f, 0.5f, false, false);
 				break;

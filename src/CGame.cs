@@ -218,6 +218,12 @@ public class CGame
 
 	public void Update()
 	{
+		// another screen holds the game, except the selection screen kept open for an item chosen
+		// on it (the remote camera)
+		if (!mpUIScreen.activeInHierarchy && (mlSelectionActions == null || mpCurrentItem == null))
+		{
+			return;
+		}
 		if (mfTimer > 0)
 		{
 			mfTimer -= Time.deltaTime;
@@ -647,7 +653,6 @@ public class CGame
 		{
 			lActions.Add(EActionType.AT_ClearItem);
 		}
-		lActions.Add(EActionType.AT_GameEquipment);
 		mlActions = lActions;
 		SetActionButtons();
 	}
@@ -1179,7 +1184,8 @@ public class CGame
 	}
 
 	/// <summary>
-	/// The game screen is back while a selection was open: use what was chosen, or go back.
+	/// A selection was open and the game screen is back, or an item was chosen on the screen kept
+	/// open for it (the remote camera): use what was chosen, or go back.
 	/// </summary>
 	void SelectionReturned()
 	{

@@ -28,6 +28,7 @@ public class CGameStart : MonoBehaviour
 			DontDestroyOnLoad(pSteam);
 			pSteam.AddComponent<CScoresSteam>();
 			pSteam.AddComponent<CWStats>();
+			CGameManager.LoadMetaData();
 		}
 
 		if (Application.loadedLevelName == CSceneManager.mGameScene)
@@ -38,6 +39,15 @@ public class CGameStart : MonoBehaviour
 		else
 		{
 			CUIManager.Initialise(EScene.S_Menu);
+		}
+	}
+
+	// the game runs each frame in the game scene
+	void Update()
+	{
+		if (Application.loadedLevelName == CSceneManager.mGameScene)
+		{
+			CGameManager.Update();
 		}
 	}
 }

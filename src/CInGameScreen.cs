@@ -3,8 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The in-game screen ("Game"): the player's stats, the board, one button per action (named after
-/// it, e.g. AT_Continue) that calls CGameManager.DoAction, and the pause and equipment buttons. Its
-/// Update drives the game.
+/// it, e.g. AT_Continue) that calls CGameManager.DoAction, and the pause and equipment buttons.
 /// </summary>
 public class CInGameScreen : CGameScreen
 {
@@ -75,7 +74,6 @@ public class CInGameScreen : CGameScreen
 			SetStat("Text_Poison", pGame.mpPlayer.mnPoison);
 			SetStat("Text_Radiation", pGame.mpPlayer.mnRadiation);
 		}
-		CGameManager.Update();
 	}
 	#endregion
 

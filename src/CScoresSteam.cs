@@ -17,11 +17,6 @@ public class CScoresSteam : MonoBehaviour
 	SteamLeaderboards mpLeaderboards;
 	#endregion
 
-	#region Scores
-	// The last score uploaded, shown on the end screen when the board answers.
-	Score mpScore;
-	#endregion
-
 	void Awake()
 	{
 		instance = this;
@@ -69,8 +64,6 @@ public class CScoresSteam : MonoBehaviour
 			mpBoards[board] = handle;
 		}
 
-		mpScore = new Score(board, score);
-		mpScore.steamID = Steamworks.SteamInterface.User.GetSteamID();
 		mpLeaderboards.UploadScore(handle, score);
 	}
 

@@ -88,6 +88,14 @@ public static class GameRun
 	public static string NewRun(string difficulty, int seed = 1, params string[] topCards)
 	{
 		Start(true, false, seed);
+		return BeginRun(difficulty, topCards);
+	}
+
+	/// <summary>
+	/// As NewRun, in a game already started.
+	/// </summary>
+	public static string BeginRun(string difficulty, params string[] topCards)
+	{
 		string output = Do("wait 1.5", "key", "click Button_NewGame", "click Button_" + difficulty, "wait 1", "click Button_SkipComic", "wait 1");
 		for (int i = 0; i < 7; i++)
 		{

@@ -142,7 +142,13 @@ public class GameSceneTests
 		GameRun.Do("click Button_Pause", "click Button_Save", "click Button_Save_02", "click Button_Back", "click Button_Back",
 			"click Button_Pause", "click Button_Quit", "click Button_Confirm", "wait 0.5");
 
-		GameRun.Play(true, new[] { "wait 1.5", "key", "click Button_Continue", "wait 2" }, true);
+		// a new start on the same data folder plays another run to its end: Continue still loads the save
+		GameRun.Start(true, true);
+		GameRun.BeginRun("Easy", "Empty01");
+		CGameManager.mpGame.GameTime = 1;
+		GameRun.Do("click AT_Retrace", "wait 1", "click AT_EndTurn", "wait 2");
+		Assert.NotNull(GameRun.Find("EndGame"));
+		GameRun.Do("click Button_MainMenu", "wait 0.5", "click Button_Continue", "wait 2");
 		pGame = CGameManager.mpGame;
 		Assert.Equal("Game_Widescreen", Application.loadedLevelName);
 		Assert.Equal(EGameDifficulty.GD_Classic, pGame.mpPlayer.meDifficulty);

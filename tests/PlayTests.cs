@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -143,10 +144,13 @@ public class PlayTests
 		Assert.Equal("Zombie", Enemy.Type);
 		Assert.True(Game.mbRangedAvailable);
 
+		// the message box names the enemy picked
 		GameRun.Do("click AT_SelectEnemy", "wait 0.5", "show", "click Card_2", "click Button_Continue", "wait 1");
 		Assert.Equal("Zombie", Enemy.Type);
+		Assert.Equal(CLocalisationManager.GetText(Enemy.Name), GameRun.Label("Text_General"));
 		GameRun.Do("click AT_SelectEnemy", "wait 0.5", "click Card_1", "click Button_Continue", "wait 1");
 		Assert.Equal("Mutant", Enemy.Type);
+		Assert.Equal(CLocalisationManager.GetText(Enemy.Name), GameRun.Label("Text_General"));
 		Assert.Equal(EGameState.GS_Responce, Game.GameState);
 	}
 
@@ -199,12 +203,19 @@ public class PlayTests
 	[Fact]
 	public void EscapeBuildingTakesItsRoundsThenGivesItsRewardsAndSpendsThePoints()
 	{
-		GameRun.NewRun("Easy", 7, "Empty01", "Empty01", "Empty01");
+		GameRun.NewRun("Easy", 7, Enumerable.Repeat("Empty01", 13).ToArray());
 		GameRun.Do("click AT_Retrace", "wait 1", "click AT_ExitBuilding", "wait 2");
-		Assert.InRange(Game.ExitRounds, 1, 11);
-		Assert.Contains((Game.ExitRounds + 1).ToString(), GameRun.Label("Text_General"));
-		// shortened to this card
-		Game.ExitRounds = 0;
+		int nCards = Game.ExitRounds + 1;
+		Assert.InRange(nCards, 2, 12);
+		Assert.Contains(nCards.ToString(), GameRun.Label("Text_General"));
+		// the exit comes after the announced cards; Equipment, the re-entry, is not offered on the way
+		for (int i = 1; i < nCards; i++)
+		{
+			GameRun.Do("click AT_Retrace", "wait 1");
+			Assert.Null(GameRun.Find("AT_GameEquipment"));
+			GameRun.Do("click AT_GameEquipment", "click AT_EndTurn", "wait 2");
+			Assert.Equal(nCards - 1 - i, Game.ExitRounds);
+		}
 		GameRun.Do("click AT_Retrace", "wait 1");
 		Assert.Null(GameRun.Find("AT_ExitBuilding"));
 		int nWounds = Game.Wounds;
@@ -238,8 +249,7 @@ public class PlayTests
 
 		// before the card is turned: the camera shows the next three cards
 		GameRun.Do("click AT_Item", "wait 0.5", "click Item_RemoteCamera_Name", "click Button_Continue", "wait 0.5");
-		Assert.NotNull(GameRun.Find("EquipmentSelection"));
-		GameRun.Do("click Button_Cancel", "wait 0.5");
+		Assert.NotNull(GameRun.Find("CardSelect"));
 		Assert.Equal(CLocalisationManager.GetText("Card_Mutant_Name"), GameRun.Find("Card_1").transform.FindChild("Text_Name").GetComponent<UILabel>().text);
 		Assert.NotNull(GameRun.Find("Card_3"));
 		GameRun.Do("click Button_Cancel", "wait 1");
