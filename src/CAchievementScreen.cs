@@ -36,6 +36,11 @@ public class CAchievementScreen : CGameScreen
 	
 	public void SetupAchievements()
 	{
+		// the entries of an earlier visit go, so they don't pile up
+		foreach (GameObject pOld in mpAchievements)
+			Destroy(pOld);
+		mpAchievements.Clear();
+
 		//loop through the loop through the achievement list
 		int achievmentNum = CAchievementManager.GetAchievementNum ();
 		// At most three entries are shown, even when more achievements exist.

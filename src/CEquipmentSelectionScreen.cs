@@ -446,7 +446,7 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 					ReleaseCardData();
 					
 					//Special CATS Case
-					if(mpSelectedStats.mpEquipment.Name == "Item_CATS_Name")
+					if(mpSelectedStats != null && mpSelectedStats.mpEquipment.Name == "Item_CATS_Name")
 					{
 						List<WeaponInfo> catsArray = CGameManager.mpGame.Equipment.FindAll(e => e.mpEquipment.CATS == true);
 						CardSelect(catsArray);
@@ -460,9 +460,12 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 					{
 						CGameManager.SetCurrentEquipment(mpSelectedStats);
 						
-						// For the remote camera, the screen stays open and the choice is not
-						// stored as the last selection.
-						if(mpSelectedStats.mpEquipment.Name != "Item_RemoteCamera_Name")
+						// With nothing selected play comes back with no item. For the remote
+						// camera, the screen stays open and the choice is not stored as the last
+						// selection.
+						if(mpSelectedStats == null)
+							CUIManager.SetActiveScreen( "Game", 0.1f, 0.1f, false, false );
+						else if(mpSelectedStats.mpEquipment.Name != "Item_RemoteCamera_Name")
 						{
 							PlayerPrefs.SetString("Equipment-LastSelection", mpSelectedStats.mpEquipment.Name);
 							CUIManager.SetActiveScreen( "Game", 0.1f, 0.1f, false, false );
@@ -581,7 +584,8 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 		else
 		{
 			// Starts the carousel at the last chosen item if it passes the filter; otherwise
-			// mnIndex drops to 0, or keeps its old value when nothing was stored.
+			// mnIndex drops to 0, or keeps its old value when nothing was stored and it is still
+			// in the list.
 			string lastEquipment = PlayerPrefs.GetString("Equipment-LastSelection", null);
 		
 			if(!string.IsNullOrEmpty(lastEquipment))
@@ -595,6 +599,10 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 				{
 					mpSelectedStats = mlEquipmentAllowed[mnIndex];
 				}
+			}
+			else if(mnIndex >= mlEquipmentAllowed.Count)
+			{
+				mnIndex = 0;
 			}
 			
 			mpLeftArrow.SetActive(true);

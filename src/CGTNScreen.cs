@@ -34,7 +34,8 @@ public class CGTNScreen : CGameScreen
 	
 	void Update()
 	{
-		if(Input.anyKeyDown && mbAllowSkip)
+		mfDeltaCounter += Time.deltaTime;
+		if(Input.anyKeyDown && mbAllowSkip && mfDeltaCounter >= mfLockedDuration)
 			CUIManager.SetActiveScreen( "MainMenu", 0.5f, 1f, false, false );
 	}
 	

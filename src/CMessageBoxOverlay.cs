@@ -36,6 +36,7 @@ public class CMessageBoxOverlay : CGameScreen
 
     public void SetHighlightState(bool isActive)
     {
-        mpInnerGlow.animation.Play();
+        if (isActive)
+            mpInnerGlow.animation.Play();
     }
 }

@@ -39,8 +39,9 @@ public class CMotionGraphicScreen : CGameScreen
 
         mpSkipButton = transform.FindChild("ScreenLayer").FindChild("Anchor - BottomLeft").FindChild("Button_SkipComic").gameObject;
 
-        // Every enable restarts tracking at the first scene. mpNextScene is not reset here.
+        // Every enable restarts tracking at the first scene.
         mpCurrentScene = "Scene 01";
+        mpNextScene = 1;
         mpSoundManager = GameObject.Find("SoundManager").transform;
 
     }

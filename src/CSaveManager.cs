@@ -61,7 +61,7 @@ public static class CSaveManager {
 
 	public static float GetFloat(string key, float defaultVal = 0) {
 		if (mSaveData.ContainsKey(key)) {
-			return float.Parse(mSaveData[key]);
+			return float.Parse(mSaveData[key], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		return defaultVal;
@@ -80,7 +80,8 @@ public static class CSaveManager {
 	}
 
 	public static void SetFloat(string key, float val) {
-		mSaveData[key] = val.ToString();
+		// written with a point whatever the culture, since the save splits on commas
+		mSaveData[key] = val.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public static void SetString(string key, string val) {

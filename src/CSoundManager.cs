@@ -128,11 +128,7 @@ public static class CSoundManager {
 		
 		AudioSource audioSource = mSFX[soundName].GetComponent<AudioSource>();
 		
-		// loop is only ever set to true, never back to false, so a sound once played looping keeps
-		// looping on later non-looping calls.
-		if (loop) {
-			audioSource.loop = true;
-		}
+		audioSource.loop = loop;
 		
 		audioSource.Play();
 		
@@ -263,10 +259,7 @@ public static class CSoundManager {
 		
 		AudioSource audioSource = mMusic[soundName].GetComponent<AudioSource>();
 		
-		// As with PlaySFX, a looping flag stays set after this call.
-		if (loop) {
-			audioSource.loop = true;
-		}
+		audioSource.loop = loop;
 		audioSource.Play();
 		
 		return true;

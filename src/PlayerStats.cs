@@ -86,6 +86,7 @@ public class PlayerStats
 		mnPoison = p.mnPoison;
 		mnEquipmentPoints = p.mnEquipmentPoints;
 		mnScore = p.mnScore;
+		mnScoreHardmode = p.mnScoreHardmode;
 
 		mCurrentCardID = p.mCurrentCardID;
 		meDifficulty = p.meDifficulty;

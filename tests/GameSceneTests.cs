@@ -122,6 +122,27 @@ public class GameSceneTests
 	}
 
 	[Fact]
+	public void TheHeldEquipmentIsShownScrolledAndFilteredByCategory()
+	{
+		GameRun.NewRun("Medium");
+		foreach (string name in new[] { "Item_Pistol_Name", "Item_MediKit_Name", "Item_Antidote_Name", "Item_AntiRad_Name", "Item_AssaultRifle_Name" })
+		{
+			GameRun.Give(name);
+		}
+		GameRun.Do("click Button_Equipment", "wait 0.5");
+		Assert.NotNull(GameRun.Find("Item_Pistol_Name"));
+
+		// from the fourth item a filter with two items still shows both
+		GameRun.Do("click Button_ArrowRight", "wait 1", "click Button_ArrowRight", "wait 1", "click Button_ArrowRight", "wait 1", "click Button_Gun", "wait 0.5");
+		Assert.Empty(Engine.Errors);
+		Assert.NotNull(GameRun.Find("Item_Pistol_Name"));
+		Assert.NotNull(GameRun.Find("Item_AssaultRifle_Name"));
+		Assert.Null(GameRun.Find("Item_MediKit_Name"));
+		GameRun.Do("click Button_Cancel");
+		Assert.NotNull(GameRun.Find("Game"));
+	}
+
+	[Fact]
 	public void ASavedRunComesBackWithItsStatsEquipmentClockScoreAndDecks()
 	{
 		GameRun.NewRun("Hard", 5, "Empty01", "Zombie01");

@@ -158,6 +158,23 @@ public class ManagerTests
 		Assert.Equal(3, CSaveManager.GetInt("Wounds"));
 		Assert.Equal("Zombie01", CSaveManager.GetString("CurrentCard"));
 		Assert.False(CSaveManager.LoadSlot(1));
+
+		// a float is read back whole where the decimal separator is a comma
+		System.Globalization.CultureInfo pCulture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			CSaveManager.SetFloat("Volume", 0.5f);
+			CSaveManager.SaveSlot(2);
+			CSaveManager.DeleteAll();
+			CSaveManager.LoadSlot(2);
+			Assert.Equal(0.5f, CSaveManager.GetFloat("Volume"));
+			Assert.Equal(3, CSaveManager.GetInt("Wounds"));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = pCulture;
+		}
 	}
 
 	[Theory]

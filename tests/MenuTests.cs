@@ -82,7 +82,7 @@ public class MenuTests
 	public void AboutCreditsHelpAndAchievementsGoBackWhereTheirCodeSays()
 	{
 		string output = GameRun.Play(true, new[] { "wait 1.5", "key", "click Button_About", "click Button_Twitter", "click Button_Credits", "click Button_Back",
-			"click Button_About", "click Button_Help", "show", "click Button_Back", "show", "click Button_Back", "click Button_Achievements", "show", "click Button_Back", "show" });
+			"click Button_About", "click Button_Help", "show", "click Button_Back", "show", "click Button_Back", "click Button_Achievements", "show", "click Button_Back", "click Button_Achievements", "show", "click Button_Back", "show" });
 
 		Assert.Contains("OpenURL: http://twitter.com/examplestudio", output);
 		for (int i = 1; i <= 6; i++)
@@ -93,7 +93,8 @@ public class MenuTests
 		Assert.Contains("[Help]", output);
 		Assert.Contains("[About]", output);
 		Assert.Contains("mpEasyScore: Easy: 0", output);
-		Assert.Equal(3, output.Split("Text_Achievement_Title").Length - 1);
+		// three entries on each visit, the second visit's in place of the first's
+		Assert.Equal(6, output.Split("Text_Achievement_Title").Length - 1);
 		Assert.EndsWith("[MainMenu]\n", output.Replace("\r", ""));
 	}
 
