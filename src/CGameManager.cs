@@ -1877,12 +1877,12 @@ public static class CGameManager
     /// </summary>
     public static int GetCompletedEndings()
     {
-        float total = 0;
+        int total = 0;
         EEndGameType[] values = Enum.GetValues(typeof(EEndGameType)) as EEndGameType[];
         for (int i = 0; i < values.Length; i++)
         {
             total += (CWStats.instance.SteamStatsGet("stat_ending_" + values[i]) > 0) ? 1 : 0;
         }
-        return (int)total;
+        return total;
     }
 }

@@ -27,10 +27,10 @@ public static class CStatsManager {
 
 	public static void Initialise () {
 		// first load card data
-		mpCardData 			= CXMLManager.LoadXMLData<CardData>("cards", "XML/") as CardData;
-		mpEquipmentData 	= CXMLManager.LoadXMLData<EquipmentData>("equipment", "XML/") as EquipmentData;	
-		mpAchievementData 	= CXMLManager.LoadXMLData<AchievementData>("achievements", "XML/") as AchievementData;	
-        mpStatsData         = CXMLManager.LoadXMLData<StatsData>("Stats", "XML/") as StatsData;
+		mpCardData 			= CXMLManager.LoadXMLData<CardData>("cards", "XML/");
+		mpEquipmentData 	= CXMLManager.LoadXMLData<EquipmentData>("equipment", "XML/");	
+		mpAchievementData 	= CXMLManager.LoadXMLData<AchievementData>("achievements", "XML/");	
+        mpStatsData         = CXMLManager.LoadXMLData<StatsData>("Stats", "XML/");
 
 		// create our equipment list
 		mlEquipment = new List<StatsEquipmentBase>();
