@@ -404,8 +404,7 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 		
 		if( Physics.Raycast(ray, out hit) )
 		{
-			string Name = hit.collider.gameObject.name;
-			switch(Name)
+			switch(hit.collider.gameObject.name)
 			{
 				case "Button_Clothing":
 				AlterCodes("C");

@@ -98,7 +98,6 @@ public static class CGameManager
         {
             return 0;
         }
-        string valueString2 = valueString;
         string[] split;
         int iRolls = 1;
         int iDice = 1;
@@ -107,36 +106,36 @@ public static class CGameManager
 
         // Strings without a 'd' return early, so the rest of the method may assume a dice form is
         // present.
-        if (valueString2.Split('d').Length == 1)
+        if (valueString.Split('d').Length == 1)
         {
-            return int.Parse(valueString2);
+            return int.Parse(valueString);
         }
 
         // The 'x' part is split off first, then 'd', then '+', so each split works on what the one
         // before it left behind.
-        split = valueString2.Split('x');
+        split = valueString.Split('x');
         if (split.Length > 1)
         {
-            valueString2 = split[1];
+            valueString = split[1];
             iRolls = int.Parse(split[0]);
         }
 
-        split = valueString2.Split('d');
+        split = valueString.Split('d');
         if (split.Length > 1)
         {
-            valueString2 = split[1];
+            valueString = split[1];
             iDice = int.Parse(split[0]);
         }
 
-        split = valueString2.Split('+');
+        split = valueString.Split('+');
         if (split.Length > 1)
         {
-            valueString2 = split[0];
+            valueString = split[0];
             iExtra = int.Parse(split[1]);
         }
         // Whatever is left after the '+' split is the die size; "d6" gives an empty dice count and
         // int.Parse throws on it.
-        iRange = int.Parse(valueString2);
+        iRange = int.Parse(valueString);
 
         return DiceRoll(iRolls, iDice, iRange, iExtra, rollDice);
     }

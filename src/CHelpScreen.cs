@@ -54,8 +54,7 @@ public class CHelpScreen : CGameScreen
 		//Collision Detection
 		if( Physics.Raycast(ray, out hit) )
 		{
-			string Name = hit.collider.gameObject.name;
-			switch(Name)
+			switch(hit.collider.gameObject.name)
 			{
                 case "Button_Back":
                     if (CGameManager.mpGame == null)

@@ -50,8 +50,7 @@ public class CLoadScreen : CGameScreen
 		//Collision Detection
 		if( Physics.Raycast(ray, out hit) )
 		{
-			string Name = hit.collider.gameObject.name;
-			switch(Name)
+			switch(hit.collider.gameObject.name)
 			{
 				case "Button_Save_01":
 				{

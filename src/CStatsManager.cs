@@ -95,8 +95,8 @@ public static class CStatsManager {
 		get {
 			List<StatsEquipmentBase> retVal = new List<StatsEquipmentBase>();
 			
-			retVal.AddRange(mpEquipmentData.Objects.ToArray());
-			retVal.AddRange(mpEquipmentData.Weapons.ToArray());
+			retVal.AddRange(mpEquipmentData.Objects);
+			retVal.AddRange(mpEquipmentData.Weapons);
 			
 			return retVal;
 		}
