@@ -173,7 +173,7 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 		AddCardData();
 		
 		if(mbRequiresSelect)
-			mpContinue.GetComponent<UIButton>().isEnabled = mpSelectedStats == null ? false : true;
+			mpContinue.GetComponent<UIButton>().isEnabled = mpSelectedStats != null;
 		else
 			mpContinue.GetComponent<UIButton>().isEnabled = true;
 	}

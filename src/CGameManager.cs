@@ -1710,7 +1710,7 @@ public static class CGameManager
 
             WeaponInfo tempInfo = new WeaponInfo(equipmentStat);
             tempEquip.Add(tempInfo);
-            tempInfo.mbCats = CSaveManager.GetInt("EquipmentCATS_" + i.ToString()) == 1 ? true : false;
+            tempInfo.mbCats = CSaveManager.GetInt("EquipmentCATS_" + i.ToString()) == 1;
             // A missing uses key falls back to the card's full uses.
             tempInfo.mnWeaponUses = CSaveManager.GetInt("EquipmentUses_" + i.ToString(), equipmentStat.Uses);
             tempInfo.mnRoundsDisabled = CSaveManager.GetInt("EquipmentDisabled_" + i.ToString());
@@ -1720,7 +1720,7 @@ public static class CGameManager
         mpSaveStats.mpEquipment.AddRange(tempEquip);
 
 
-        mpSaveStats.mbSecondDeck = CSaveManager.GetInt("SecondDeck") == 1 ? true : false;
+        mpSaveStats.mbSecondDeck = CSaveManager.GetInt("SecondDeck") == 1;
         mpSaveStats.mCurrentCardID = CSaveManager.GetString("CurrentCard");
 
         //Two Part Discard and Destroyed Cards
