@@ -31,8 +31,8 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 	
 	//Enlarging a Card
 	private float mfEnlargeTimer;
-	private EquipmentCard pSelected;
-	private bool bScalePlayed;
+	private EquipmentCard mpPressedCard;
+	private bool mbScalePlayed;
 	
 	//UI Elements
 	private UILabel mpTextInfo;	//Text showing how many points are left
@@ -302,11 +302,11 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 			//Collision Detection
 			if( Physics.Raycast(ray, out hit) )
 			{
-				pSelected = hit.collider.gameObject.GetComponent<EquipmentCard>();
-				if(pSelected != null)
+				mpPressedCard = hit.collider.gameObject.GetComponent<EquipmentCard>();
+				if(mpPressedCard != null)
 				{
 					// Clicking the card that is already selected deselects it.
-					if(mpSelectedStats == pSelected.mpStatsCard)
+					if(mpSelectedStats == mpPressedCard.mpStatsCard)
 					{
 						//We are deselecting
 						mpSelected.SetGlowState(false);
@@ -325,8 +325,8 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 							}
 						if(mbRequiresSelect)
 							mpContinue.GetComponent<UIButton>().isEnabled = true;
-						mpSelectedStats = pSelected.mpStatsCard;
-						mpSelected = pSelected;
+						mpSelectedStats = mpPressedCard.mpStatsCard;
+						mpSelected = mpPressedCard;
 						mpSelected.SetGlowState(true);
 						
 						CSoundManager.PlaySFX("SFX_Select", false);
@@ -345,33 +345,33 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 			//Collision Detection
 			if( Physics.Raycast(ray, out hit) )
 			{
-				pSelected = hit.collider.gameObject.GetComponent<EquipmentCard>();
-				if(pSelected != null)
+				mpPressedCard = hit.collider.gameObject.GetComponent<EquipmentCard>();
+				if(mpPressedCard != null)
 				{
-					if(pSelected.bScaled)
+					if(mpPressedCard.bScaled)
 					{
-						// bScalePlayed makes sure each hold scales a card only once, until the
+						// mbScalePlayed makes sure each hold scales a card only once, until the
 						// button is released.
-						if(!bScalePlayed)
+						if(!mbScalePlayed)
 						{
-							pSelected.transform.FindChild("Card_Equip").animation.Play("Equip_Scale_Back_OUT");
-							bScalePlayed = true;
-							pSelected.bScaled = false;
-							pSelected.StartScale(mpCardStartPosition);
+							mpPressedCard.transform.FindChild("Card_Equip").animation.Play("Equip_Scale_Back_OUT");
+							mbScalePlayed = true;
+							mpPressedCard.bScaled = false;
+							mpPressedCard.StartScale(mpCardStartPosition);
 						}
 					}
 					else
 					if(mfEnlargeTimer > 1)
 					{
-						if(!bScalePlayed)
+						if(!mbScalePlayed)
 						{
-							pSelected.transform.FindChild("Card_Equip").animation.Play("Equip_Scale_Back_IN");
+							mpPressedCard.transform.FindChild("Card_Equip").animation.Play("Equip_Scale_Back_IN");
 							// The position is saved so the shrink can put the card back where it
 							// was.
-							mpCardStartPosition = pSelected.transform.position;
-							bScalePlayed = true;
-							pSelected.bScaled = true;
-							pSelected.StartScale(mpCenterNode.position);
+							mpCardStartPosition = mpPressedCard.transform.position;
+							mbScalePlayed = true;
+							mpPressedCard.bScaled = true;
+							mpPressedCard.StartScale(mpCenterNode.position);
 						}
 					}
 					else
@@ -384,8 +384,8 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 		if(Input.GetMouseButtonUp(0))
 		{
 			mfEnlargeTimer = 0;
-			bScalePlayed = false;
-			pSelected = null;
+			mbScalePlayed = false;
+			mpPressedCard = null;
 		}
 	}
 	#endregion

@@ -9,8 +9,8 @@ public class CMotionGraphicScreen : CGameScreen
     private Transform mpMotionComic;
     private Transform mpSoundManager;
 
-    private string mpCurrentScene;
-    private int mpNextScene = 1;
+    private string mCurrentScene;
+    private int mnNextScene = 1;
     private GameObject mpNextButton;
     private GameObject mpSkipButton;
 
@@ -40,8 +40,8 @@ public class CMotionGraphicScreen : CGameScreen
         mpSkipButton = transform.FindChild("ScreenLayer").FindChild("Anchor - BottomLeft").FindChild("Button_SkipComic").gameObject;
 
         // Every enable restarts tracking at the first scene.
-        mpCurrentScene = "Scene 01";
-        mpNextScene = 1;
+        mCurrentScene = "Scene 01";
+        mnNextScene = 1;
         mpSoundManager = GameObject.Find("SoundManager").transform;
 
     }
@@ -63,7 +63,7 @@ public class CMotionGraphicScreen : CGameScreen
                 case "Button_NextScene":
                     {
                         // "Scene 05" is the last scene, so Next leaves the comic from there.
-                        if (mpCurrentScene != "Scene 05")
+                        if (mCurrentScene != "Scene 05")
                         {
                             
                             ChangeScene();
@@ -85,14 +85,14 @@ public class CMotionGraphicScreen : CGameScreen
     /// </summary>
     void Update()
     {
-        if (mpMotionComic.animation.IsPlaying(mpCurrentScene) == true)
+        if (mpMotionComic.animation.IsPlaying(mCurrentScene) == true)
         {
             mpNextButton.SetActive(false);
         }
         else
         {
             // On the last scene, Next becomes Continue and Skip is removed.
-            if (mpCurrentScene == "Scene 05")
+            if (mCurrentScene == "Scene 05")
             {
                 mpNextButton.transform.FindChild("Label").GetComponent<UILabel>().text = "Continue";
                 mpSkipButton.SetActive(false);
@@ -105,17 +105,17 @@ public class CMotionGraphicScreen : CGameScreen
     void ChangeScene()
     {
         // A second guard against advancing while the current clip is still playing.
-        if (mpMotionComic.animation.IsPlaying(mpCurrentScene) == false)
+        if (mpMotionComic.animation.IsPlaying(mCurrentScene) == false)
         {
 
-            mpNextScene++;
+            mnNextScene++;
 
-            // The name is built with a fixed leading zero. For example, mpNextScene 2 gives "Scene
+            // The name is built with a fixed leading zero. For example, mnNextScene 2 gives "Scene
             // 02". The comic animation and the sound animation share clip names.
-            mpMotionComic.animation.Play("Scene 0" + mpNextScene);
-            mpSoundManager.animation.Play("Scene 0" + mpNextScene);
+            mpMotionComic.animation.Play("Scene 0" + mnNextScene);
+            mpSoundManager.animation.Play("Scene 0" + mnNextScene);
 
-            mpCurrentScene = "Scene 0" + mpNextScene;
+            mCurrentScene = "Scene 0" + mnNextScene;
 
         }
         else

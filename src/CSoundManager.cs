@@ -7,26 +7,26 @@ public static class CSoundManager {
 
 	static Dictionary<string, GameObject> mMusic;
 
-    private static float    mnSFXVolume;
-    private static float    mnMusicVolume;
+    private static float    mfSFXVolume;
+    private static float    mfMusicVolume;
 
     public static float SFXVolume {
         set {
-            mnSFXVolume = value;
-            SetVolumeSFXAll(mnSFXVolume);
+            mfSFXVolume = value;
+            SetVolumeSFXAll(mfSFXVolume);
         }
         get {
-            return mnSFXVolume;
+            return mfSFXVolume;
         }
     }
 
     public static float MusicVolume {
         set {
-            mnMusicVolume = value;
-            SetVolumeMusicAll(mnMusicVolume);
+            mfMusicVolume = value;
+            SetVolumeMusicAll(mfMusicVolume);
         }
         get {
-            return mnMusicVolume;
+            return mfMusicVolume;
         }
     }
 
