@@ -520,7 +520,7 @@ public static class CGameManager
     public static void FinishGame()
     {
         EEndGameType exitType = mExitType; //Because Resetting The Game doesn't happen immediately
-        PlayerStats mPlayer = mpGame.mpPlayer;
+        PlayerStats player = mpGame.mpPlayer;
         CEndScreen retScreen = CUIManager.GetScreen("EndGame").GetComponent<CEndScreen>();
         retScreen.SetCompetitionState(false);
         CSoundManager.StopMusicAll();
@@ -528,17 +528,17 @@ public static class CGameManager
 
         CUIManager.SetActiveScreen("EndGame", 0.1f, 0.1f, false);
         int TimeBonus = 0;
-        if (mPlayer.mbSecondDeck == true)
+        if (player.mbSecondDeck == true)
         {
             // The time bonus is paid only once the second deck is reached; penalties for lost
             // wounds, poison and radiation are always taken off.
             TimeBonus += ((mpGame.GameTime * CStatsManager.Stats.TimeMultiplier));
         }
 
-        TimeBonus -= (mPlayer.mnWoundsMax - mPlayer.mnWounds) * CStatsManager.Stats.WoundMultiplier;
-        TimeBonus -= mPlayer.mnPoison * CStatsManager.Stats.VenomMultiplier;
+        TimeBonus -= (player.mnWoundsMax - player.mnWounds) * CStatsManager.Stats.WoundMultiplier;
+        TimeBonus -= player.mnPoison * CStatsManager.Stats.VenomMultiplier;
         // Radiation is weighed with the wound multiplier.
-        TimeBonus -= mPlayer.mnRadiation * CStatsManager.Stats.WoundMultiplier;
+        TimeBonus -= player.mnRadiation * CStatsManager.Stats.WoundMultiplier;
 
         mpGame.GameScore += TimeBonus;
         mpGame.HardScore += TimeBonus;
@@ -922,8 +922,8 @@ public static class CGameManager
                             {
                                 laserLance.mnWeaponUses = laserLance.mpEquipment.Uses;
                             }
-                            CEquipmentScreen mEquipmentScreen = CUIManager.GetScreen("Equipment").GetComponent<CEquipmentScreen>();
-                            mEquipmentScreen.ClearSelection();
+                            CEquipmentScreen equipmentScreen = CUIManager.GetScreen("Equipment").GetComponent<CEquipmentScreen>();
+                            equipmentScreen.ClearSelection();
                             string equipmentWinText = CLocalisationManager.GetText("Announcement_EscapeBuildingEnd", CLocalisationManager.ETextType.EAllText);
                             equipmentWinText = equipmentWinText.Replace("%wounds", Wounds.ToString());
                             equipmentWinText = equipmentWinText.Replace("%points", Points.ToString());
@@ -1638,9 +1638,9 @@ public static class CGameManager
     /// Keeps a copy of the player stats for SaveGame to write, so SaveGame needs this to have run
     /// first.
     /// </summary>
-    public static void SetSaveState(PlayerStats mpPlayer)
+    public static void SetSaveState(PlayerStats player)
     {
-        mpSaveStats = new PlayerStats(mpPlayer);
+        mpSaveStats = new PlayerStats(player);
     }
 
     public static void LoadSettings()

@@ -152,8 +152,8 @@ public class CMainMenuScreen : CGameScreen
         {
             // Every child is expected to have a TweenAlpha. A child without one makes this null
             // and throws.
-            TweenAlpha mpTween = pButton.transform.GetChild(i).GetComponent<TweenAlpha>();
-            mpTween.enabled = !isActive;
+            TweenAlpha pTween = pButton.transform.GetChild(i).GetComponent<TweenAlpha>();
+            pTween.enabled = !isActive;
         }
     }
 }

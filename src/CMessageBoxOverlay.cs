@@ -13,12 +13,12 @@ public class CMessageBoxOverlay : CGameScreen
 
     public override void Initialise()
     {
-        Transform mpContainer = transform.FindChild("GUILayer").FindChild("Anchor - Center");
-        mpGeneral = mpContainer.FindChild("Text_General").GetComponent<UILabel>();
-        mpModifier = mpContainer.FindChild("Text_Modifier").GetComponent<UILabel>();
-        mpRound = mpContainer.FindChild("Text_Round").GetComponent<UILabel>();
+        Transform pContainer = transform.FindChild("GUILayer").FindChild("Anchor - Center");
+        mpGeneral = pContainer.FindChild("Text_General").GetComponent<UILabel>();
+        mpModifier = pContainer.FindChild("Text_Modifier").GetComponent<UILabel>();
+        mpRound = pContainer.FindChild("Text_Round").GetComponent<UILabel>();
 
-        mpInnerGlow = mpContainer.FindChild("Inner_Glow").gameObject;
+        mpInnerGlow = pContainer.FindChild("Inner_Glow").gameObject;
     }
 
     /// <summary>
