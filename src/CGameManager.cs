@@ -301,10 +301,10 @@ public static class CGameManager
 
                         if (IsValidEffectTime(effect) == true)
                         {
-                            foreach (ImpactTime type2 in effect.IBacks)
+                            foreach (ImpactTime back in effect.IBacks)
                             {
-                                if ((type2.Type == "All") ||
-                                    (type2.Type == houseCardType))
+                                if ((back.Type == "All") ||
+                                    (back.Type == houseCardType))
                                 {
                                     validEffect = true;
                                     retVal.Add(info);
@@ -666,8 +666,8 @@ public static class CGameManager
 
         // "Darkness01" is kept out of the shuffle and put back into deck 2 afterwards, never on
         // top, so it cannot be the first card of that deck.
-        StatsCardBase secondWanderingZombie = pCards.Find(c => c.Identifier == "Darkness01");
-        pCards.Remove(secondWanderingZombie);
+        StatsCardBase darknessCard = pCards.Find(c => c.Identifier == "Darkness01");
+        pCards.Remove(darknessCard);
 
         if (secondDeck == true)
         {
@@ -708,19 +708,19 @@ public static class CGameManager
                 mHouseDeck1.Insert(0, pStartCard);
             }
         }
-        if (secondWanderingZombie != null)
+        if (darknessCard != null)
         {
             // With one card the only place after it is index 1, which also keeps RandomRange from
             // being asked for 1..0.
             if (mHouseDeck2.Count == 1)
             {
-                mHouseDeck2.Insert(1, secondWanderingZombie);
+                mHouseDeck2.Insert(1, darknessCard);
             }
             else
             {
                 // RandomRange is inclusive, so the card goes anywhere from second place to just
                 // before the last card; with 2 cards it always lands at index 1.
-                mHouseDeck2.Insert(NGUITools.RandomRange(1, mHouseDeck2.Count - 1), secondWanderingZombie);
+                mHouseDeck2.Insert(NGUITools.RandomRange(1, mHouseDeck2.Count - 1), darknessCard);
             }
         }
     }
@@ -915,8 +915,8 @@ public static class CGameManager
                             // or by refilling the one already held.
                             if (laserLance == null)
                             {
-                                StatsEquipmentBase aStat = CStatsManager.GetEquipment.Find(e => e.Name == "Item_LaserLance_Name");
-                                mpGame.Equipment.Add(new WeaponInfo(aStat));
+                                StatsEquipmentBase laserLanceStats = CStatsManager.GetEquipment.Find(e => e.Name == "Item_LaserLance_Name");
+                                mpGame.Equipment.Add(new WeaponInfo(laserLanceStats));
                             }
                             else//Player gets another one
                             {
@@ -1134,7 +1134,7 @@ public static class CGameManager
     /// </summary>
     public static int DiceRoll(int numRolls, int numDice, int diceSize, int extra, bool rollDice = false)
     {
-        int retValue = 0;
+        int dieValue = 0;
         int currentRoll = 0;
         int totalValue = 0;
         for (int i = 0; i < numRolls; i++)
@@ -1144,8 +1144,8 @@ public static class CGameManager
             {
                 // NGUITools.RandomRange is inclusive at both ends, so each die lands in
                 // 1..diceSize; with diceSize 6 that is a normal six-sided die.
-                retValue = NGUITools.RandomRange(1, diceSize);
-                currentRoll += retValue;
+                dieValue = NGUITools.RandomRange(1, diceSize);
+                currentRoll += dieValue;
                 if (rollDice == true)
                 {
                     if (mbDiceEnabled == true)
@@ -1154,12 +1154,12 @@ public static class CGameManager
                         // second roll's first die reuses the slot of the first roll's second die.
                         // With rollDice true, mpDice and mpGame must already be set by
                         // InitialiseGame.
-                        mpDice.FindChild("Dice_Roller_" + (i + d + 1).ToString()).GetComponent<DiceRoller>().SetDice(retValue, true);
+                        mpDice.FindChild("Dice_Roller_" + (i + d + 1).ToString()).GetComponent<DiceRoller>().SetDice(dieValue, true);
                         mpGame.mfTimer = mpGame.mfTimerMax;
                     }
                     else
                     {
-                        mpDice.FindChild("Dice_Roller_" + (i + d + 1).ToString()).GetComponent<DiceRoller>().SetDice(retValue, false);
+                        mpDice.FindChild("Dice_Roller_" + (i + d + 1).ToString()).GetComponent<DiceRoller>().SetDice(dieValue, false);
                         mpGame.mfTimer = 0.5f;
                     }
                 }
@@ -1182,7 +1182,7 @@ public static class CGameManager
     /// </summary>
     public static int EnemyDiceRoll(int numRolls, int numDice, int diceSize, int extra)
     {
-        int retValue = 0;
+        int dieValue = 0;
         int currentRoll = 0;
         int totalValue = 0;
 
@@ -1192,8 +1192,8 @@ public static class CGameManager
             currentRoll = 0;
             for (int d = 0; d < numDice; d++)
             {
-                retValue = NGUITools.RandomRange(1, diceSize);
-                currentRoll += retValue;
+                dieValue = NGUITools.RandomRange(1, diceSize);
+                currentRoll += dieValue;
                 // Only the first two dice of each roll are shown; any further dice still count
                 // toward the total.
                 if (d < 2) //ONly Do two dice
@@ -1202,12 +1202,12 @@ public static class CGameManager
                     {
                         // Slot 5 or 6 is reused on every roll, so only the last roll's dice stay
                         // on screen.
-                        mpDice.FindChild("Dice_Roller_" + (d + 5).ToString()).GetComponent<DiceRoller>().SetDice(retValue, true);
+                        mpDice.FindChild("Dice_Roller_" + (d + 5).ToString()).GetComponent<DiceRoller>().SetDice(dieValue, true);
                         mpGame.mfTimer = mpGame.mfTimerMax;
                     }
                     else
                     {
-                        mpDice.FindChild("Dice_Roller_" + (d + 5).ToString()).GetComponent<DiceRoller>().SetDice(retValue, false);
+                        mpDice.FindChild("Dice_Roller_" + (d + 5).ToString()).GetComponent<DiceRoller>().SetDice(dieValue, false);
                         mpGame.mfTimer = 0.5f;
                     }
                 }
@@ -1731,11 +1731,11 @@ public static class CGameManager
             string cardIdentifier = CSaveManager.GetString("Discard1_" + i.ToString());
             // Cards matched by identifier are removed one at a time, so duplicates are handled
             // copy by copy.
-            int housNo = runHouseCards.FindLastIndex(c => c.Identifier == cardIdentifier);
-            if (housNo >= 0)
+            int cardIndex = runHouseCards.FindLastIndex(c => c.Identifier == cardIdentifier);
+            if (cardIndex >= 0)
             {
-                mHouseDeckDiscard1.Add(runHouseCards[housNo]);
-                runHouseCards.RemoveAt(housNo);
+                mHouseDeckDiscard1.Add(runHouseCards[cardIndex]);
+                runHouseCards.RemoveAt(cardIndex);
             }
         }
 
@@ -1743,11 +1743,11 @@ public static class CGameManager
         for (int i = 0; i < Discard2; i++)
         {
             string cardIdentifier = CSaveManager.GetString("Discard2_" + i.ToString());
-            int housNo = runHouseCards.FindLastIndex(c => c.Identifier == cardIdentifier);
-            if (housNo >= 0)
+            int cardIndex = runHouseCards.FindLastIndex(c => c.Identifier == cardIdentifier);
+            if (cardIndex >= 0)
             {
-                mHouseDeckDiscard2.Add(runHouseCards[housNo]);
-                runHouseCards.RemoveAt(housNo);
+                mHouseDeckDiscard2.Add(runHouseCards[cardIndex]);
+                runHouseCards.RemoveAt(cardIndex);
             }
         }
 
@@ -1758,11 +1758,11 @@ public static class CGameManager
         for (int i = 0; i < destroyed; i++)
         {
             string cardName = CSaveManager.GetString("Destroy_" + i.ToString());
-            int housNo = runEquipment.FindLastIndex(c => c.Name == cardName);
-            if (housNo >= 0)
+            int cardIndex = runEquipment.FindLastIndex(c => c.Name == cardName);
+            if (cardIndex >= 0)
             {
                 mpSaveStats.mpDestroyedEquipment.Add(cardName);
-                runEquipment.RemoveAt(housNo);
+                runEquipment.RemoveAt(cardIndex);
             }
         }
 

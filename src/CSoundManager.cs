@@ -196,9 +196,9 @@ public static class CSoundManager {
 	public static void SetVolumeSFXAll(float volume) {
 		volume = Mathf.Clamp(volume, 0.0f, 1.0f);
 
-        UIButtonSound[] ButtonSoundRef = Object.FindObjectsOfType(typeof(UIButtonSound)) as UIButtonSound[];
-        foreach (UIButtonSound ref2 in ButtonSoundRef) {
-            ref2.volume = volume;
+        UIButtonSound[] buttonSounds = Object.FindObjectsOfType(typeof(UIButtonSound)) as UIButtonSound[];
+        foreach (UIButtonSound buttonSound in buttonSounds) {
+            buttonSound.volume = volume;
         }
         foreach (KeyValuePair<string, GameObject> pair in mSFX) {
 			// get the sound 
@@ -213,9 +213,9 @@ public static class CSoundManager {
     /// Unlike SetVolumeSFXAll, this does not clamp the volume.
     /// </summary>
     public static void SetButtonSFXAll(float volume) {
-        UIButtonSound[] ButtonSoundRef = Object.FindObjectsOfType(typeof(UIButtonSound)) as UIButtonSound[];
-        foreach (UIButtonSound ref2 in ButtonSoundRef) {
-            ref2.volume = volume;
+        UIButtonSound[] buttonSounds = Object.FindObjectsOfType(typeof(UIButtonSound)) as UIButtonSound[];
+        foreach (UIButtonSound buttonSound in buttonSounds) {
+            buttonSound.volume = volume;
         }
     }
 	

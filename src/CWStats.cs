@@ -13,11 +13,11 @@ public class SubmitStat
 	public float statValue;
 	public CallbackEvent<ManagedSteam.CallbackStructures.UserStatsStored> statAction;
 	
-	public SubmitStat(string n, float v, CallbackEvent<ManagedSteam.CallbackStructures.UserStatsStored> a)
+	public SubmitStat(string name, float value, CallbackEvent<ManagedSteam.CallbackStructures.UserStatsStored> action)
 	{
-		statName = n;
-		statValue = v;
-		statAction = a;
+		statName = name;
+		statValue = value;
+		statAction = action;
 	}
 };
 
