@@ -1103,8 +1103,8 @@ public static class CGameManager
                     mpGame.mbAnimationEnded = false;
                     GameObject tempObject = GameObject.Instantiate(Resources.Load("Prefabs/Effects/" + prefabName)) as GameObject;
                     tempObject.transform.parent = GameObject.Find("UI Root (2D)").transform.FindChild("2D Camera").transform;
-                    tempObject.transform.localPosition = new Vector3(0, 0, 0);
-                    tempObject.transform.localScale = new Vector3(1, 1, 1);
+                    tempObject.transform.localPosition = Vector3.zero;
+                    tempObject.transform.localScale = Vector3.one;
                     tempObject.transform.FindChild(prefabName + "_Ani").animation.Play();
                     break;
                 case ("FX_GeigerCounter"):
@@ -1112,7 +1112,7 @@ public static class CGameManager
                     tempObject = GameObject.Instantiate(Resources.Load("Prefabs/Effects/" + prefabName)) as GameObject;
                     tempObject.transform.parent = GameObject.Find("UI Root (2D)").transform;
                     tempObject.transform.localPosition = new Vector3(0, 0, -750);
-                    tempObject.transform.localScale = new Vector3(1, 1, 1);
+                    tempObject.transform.localScale = Vector3.one;
                     break;
 
 
