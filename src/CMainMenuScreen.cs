@@ -37,9 +37,9 @@ public class CMainMenuScreen : CGameScreen
         bool bSaves = false;
         bool bContinue = false;
         // Both flags start false, so they stay false unless CheckSaves sets them.
-        CSaveManager.CheckSaves(ref bContinue, ref bSaves);
+        CSaveManager.CheckSaves(ref bSaves, ref bContinue);
         // The buttons are changed a frame later, not here.
-        StartCoroutine(DelayedEnable(bContinue, bSaves));
+        StartCoroutine(DelayedEnable(bSaves, bContinue));
 
     }
 
