@@ -37,29 +37,29 @@ public static class CLocalisationManager {
     }
 
     /// <summary>
-    /// Text and tag arrays are paired by index: LanguageAllText[i].text[j] must line up with
-    /// LangTextsAllText[i].tags[j], or texts land under the wrong tag.
+    /// Text and tag arrays are paired by index: languageTexts[i].text[j] must line up with
+    /// languageTags[i].tags[j], or texts land under the wrong tag.
     /// </summary>
     public static void Initialise() {
         mpLocalisedTexts = new Dictionary<string, Dictionary<string, string>>();
 
-        Language[] LangTextsAllText = CXMLManager.LoadLocalisationText("AllText", "XML/");
-        LanguageText[] LanguageAllText = CXMLManager.LoadLocalisationLanguageText("AllText", "XML/");
+        Language[] languageTags = CXMLManager.LoadLocalisationText("AllText", "XML/");
+        LanguageText[] languageTexts = CXMLManager.LoadLocalisationLanguageText("AllText", "XML/");
 
-        for (int i = 0; i < LangTextsAllText.GetLength(0); i++) {
-            Dictionary<string, string> mSubLanguageList = new Dictionary<string, string>();
-            for (int j = 0; j < LangTextsAllText[i].tags.GetLength(0); j++) {
+        for (int i = 0; i < languageTags.GetLength(0); i++) {
+            Dictionary<string, string> languageTable = new Dictionary<string, string>();
+            for (int j = 0; j < languageTags[i].tags.GetLength(0); j++) {
                 // A duplicate tag keeps its first text and only logs the tag name.
-                if (mSubLanguageList.ContainsKey(LangTextsAllText[i].tags[j].tagName)) {
-                    UnityEngine.Debug.Log("Tag = " + LangTextsAllText[i].tags[j].tagName);
+                if (languageTable.ContainsKey(languageTags[i].tags[j].tagName)) {
+                    UnityEngine.Debug.Log("Tag = " + languageTags[i].tags[j].tagName);
                 }
                 else {
-                    mSubLanguageList.Add(LangTextsAllText[i].tags[j].tagName, LanguageAllText[i].text[j]);
+                    languageTable.Add(languageTags[i].tags[j].tagName, languageTexts[i].text[j]);
                 }
             }
             // Two languages with the same name throw here, because Dictionary.Add rejects
             // duplicate keys.
-            mpLocalisedTexts.Add(LangTextsAllText[i].languageName, mSubLanguageList);
+            mpLocalisedTexts.Add(languageTags[i].languageName, languageTable);
         }
     }
 
