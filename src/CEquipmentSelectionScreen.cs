@@ -17,7 +17,7 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 	/// only two cards are on screen at a time.
 	/// </summary>
 	private int mnNodeNumber = 4;
-	private Vector3 mpCardStartPosition;
+	private Vector3 mCardStartPosition;
 	
 	private GameObject mpLeftArrow;
 	private GameObject mpRightArrow;
@@ -357,7 +357,7 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 							mpPressedCard.transform.FindChild("Card_Equip").animation.Play("Equip_Scale_Back_OUT");
 							mbScalePlayed = true;
 							mpPressedCard.bScaled = false;
-							mpPressedCard.StartScale(mpCardStartPosition);
+							mpPressedCard.StartScale(mCardStartPosition);
 						}
 					}
 					else
@@ -368,7 +368,7 @@ public class CEquipmentSelectionScreen : CEquipmentBase
 							mpPressedCard.transform.FindChild("Card_Equip").animation.Play("Equip_Scale_Back_IN");
 							// The position is saved so the shrink can put the card back where it
 							// was.
-							mpCardStartPosition = mpPressedCard.transform.position;
+							mCardStartPosition = mpPressedCard.transform.position;
 							mbScalePlayed = true;
 							mpPressedCard.bScaled = true;
 							mpPressedCard.StartScale(mpCenterNode.position);
