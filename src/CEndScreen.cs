@@ -8,7 +8,7 @@ public class CEndScreen : CGameScreen
 {
 	private string mSocialText;
 	private string mEndText;
-	private string mEndPrefab;
+	private string mEndTexture;
     private GameObject mpBoardPanel;
     private GameObject mpHouseCardObject;
 
@@ -71,14 +71,14 @@ public class CEndScreen : CGameScreen
 	{
 		// The three lookups use one end type: a texture name, an outcome text key and a social
 		// text key.
-		mEndPrefab = GetEndPrefab(endCase);
+		mEndTexture = GetEndTexture(endCase);
 		mEndText = GetEndText(endCase);
 		mSocialText = GetSocialText(endCase);
        
 	    mpGameOutcomeText.text = CLocalisationManager.GetText(mEndText, CLocalisationManager.ETextType.EAllText);
 	    // Textures are loaded from Resources under Endgame/Textures by name. If nothing loads, or
 	    // the asset is not a Texture, the 'as' cast sets mainTexture to null.
-	    mpGameOutcomeSprite.mainTexture = Resources.Load("Endgame/Textures/" + mEndPrefab) as Texture;
+	    mpGameOutcomeSprite.mainTexture = Resources.Load("Endgame/Textures/" + mEndTexture) as Texture;
         // Shows the plain score, with %attemptScore replaced by the number. A later SetScore call
         // can overwrite this.
         mpPlayerScore.text = CLocalisationManager.GetText("EndGame_Score", CLocalisationManager.ETextType.EAllText).Replace("%attemptScore", score.ToString());
@@ -142,7 +142,7 @@ public class CEndScreen : CGameScreen
 	/// Draw and lose_implosion use the same texture. Any unlisted type returns an empty string, and
 	/// so do GetEndText and GetSocialText.
 	/// </summary>
-	public string GetEndPrefab(EEndGameType type)
+	public string GetEndTexture(EEndGameType type)
 	{
 		switch(type)
 		{
